@@ -98,13 +98,12 @@ namespace SolneNo
                 {
                     case Process.Export:
                         {
-                            // The loop sees this flag only between iterations, so a sleeping
-                            // thread may outlive the five-second Join.
+                            // The loop sees this flag only between iterations, so a thread
+                            // still sleeping after the five-second Join is aborted.
                             keepProcessExport = false;
-                            runningProcesses[Process.Export].Join(5000);
+                            if (!runningProcesses[Process.Export].Join(5000))
+                                runningProcesses[Process.Export].Abort();
                             returnValue = true;
-                            // The entry is removed even if Join timed out, so a later start can
-                            // run a second loop alongside the old one.
                             runningProcesses.Remove(Process.Export);
                             break;
 
