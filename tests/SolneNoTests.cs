@@ -50,7 +50,7 @@ namespace SolneNo.Tests
         }
     }
 
-    public class SolneNoTests : IClassFixture<FtpServer>
+    public class SolneNoTests : IClassFixture<FtpServer>, IDisposable
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         readonly FtpServer ftp;
@@ -69,6 +69,11 @@ namespace SolneNo.Tests
             Properties.Settings.Default.Password_ftp = "secret";
             Properties.Settings.Default.Prefix = "_";
             Properties.Settings.Default.SOURCE_FILE = Path.Combine(sources, "a.mdb") + ";" + Path.Combine(sources, "b.mdb");
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(sources, true);
         }
 
         /// <summary>
