@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 
 namespace SolneNo
 {
@@ -56,6 +57,7 @@ namespace SolneNo
         /// <param name="process">Nome do process deve pertence ao enumerado Process</param>
         /// <param name="timeout">Em segundos</param>
         /// <returns>True se o processo foi iniciado e false caso já esteja em execução</returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public bool start(Process process, int timeout)
         {
             bool returnValue = false;
@@ -89,6 +91,7 @@ namespace SolneNo
         /// </summary>
         /// <param name="process">Nome do processo,deve pertence ao enumerado Process</param>
         /// <returns>True se o processo foi parado e false caso não esteja em execução</returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public bool stop(Process process)
         {
             bool returnValue =false;

@@ -285,6 +285,26 @@ namespace SolneNo.Tests
             {
                 sync.stopAll();
             }
+
+            // Two quick clicks on Start call start from two threads at once: one starts the loop and
+            // the other returns false.
+            for (int round = 0; round < 50; round++)
+            {
+                var twice = new SyncProcess();
+                twice.ChangeExportKml += (sender, e) => { };
+                var gate = new Barrier(2);
+                var results = new object[2];
+                var clicks = new[] { 0, 1 }.Select(i => new Thread(() =>
+                {
+                    gate.SignalAndWait();
+                    try { results[i] = twice.start(SyncProcess.Process.Export, 0); }
+                    catch (Exception e) { results[i] = e; }
+                })).ToArray();
+                Array.ForEach(clicks, click => click.Start());
+                Array.ForEach(clicks, click => click.Join());
+                twice.stop(SyncProcess.Process.Export);
+                Assert.Equal("False True", string.Join(" ", results.OrderBy(result => result.ToString())));
+            }
         }
     }
 }
