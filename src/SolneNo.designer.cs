@@ -110,7 +110,7 @@ namespace SolneNo
             // 
             this.nupTimeExport.Increment = new decimal(new int[] { 5, 0, 0, 0 });
             this.nupTimeExport.Location = new System.Drawing.Point(68, 26);
-            this.nupTimeExport.Maximum = new decimal(new int[] { 9999999, 0, 0, 0 });
+            this.nupTimeExport.Maximum = new decimal(new int[] { 2147483, 0, 0, 0 });
             this.nupTimeExport.Minimum = new decimal(new int[] { 5, 0, 0, 0 });
             this.nupTimeExport.Name = "nupTimeExport";
             this.nupTimeExport.Size = new System.Drawing.Size(51, 20);

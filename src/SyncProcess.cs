@@ -38,8 +38,8 @@ namespace SolneNo
         /// </summary>
         private int timeoutExport = 1000;
         /// <summary>
-        /// Input is in seconds, stored in milliseconds, so the int overflows above 2147483 seconds;
-        /// the 9999999 maximum of the spin box exceeds this.
+        /// Input is in seconds, stored in milliseconds, so the int holds at most 2147483 seconds,
+        /// the maximum of the spin box.
         /// </summary>
         public int TimeoutExport
         {
