@@ -21,14 +21,14 @@ namespace SolneNo
                 try
                 {
                     FileInfo file_info = new FileInfo(file);
-                    // Missing files are skipped silently and leave errorMessage untouched.
-                    if (file_info.Exists)
-                        uploadFileToFtp(Properties.Settings.Default.Username_ftp, Properties.Settings.Default.Password_ftp, Properties.Settings.Default.Endereco_FTP + Properties.Settings.Default.Prefix + file_info.Name, file, out errorMessage);
+                    string fileError;
+                    // Missing files are skipped silently, and files uploaded leave errorMessage untouched.
+                    if (file_info.Exists && !uploadFileToFtp(Properties.Settings.Default.Username_ftp, Properties.Settings.Default.Password_ftp, Properties.Settings.Default.Endereco_FTP + Properties.Settings.Default.Prefix + file_info.Name, file, out fileError))
+                        errorMessage = fileError;
                 }
                 catch (Exception ex)
                 {
-                    // errorMessage is overwritten per file, so after the loop it holds only the
-                    // last file's outcome; an earlier failure is lost if a later file succeeds.
+                    // After the loop errorMessage holds the last failure, even if a later file succeeds.
                     errorMessage = ex.Message;
                 }
             }
