@@ -102,12 +102,13 @@ namespace SolneNo
 
         private void btnStartExportKml_Click(object sender, EventArgs e)
         {
+            // The spin box is read here, on the UI thread, not on the worker thread.
+            int timeout = (int)nupTimeExport.Value;
             System.Threading.Thread T = new System.Threading.Thread(() =>
             {
                 try
                 {
-                    // Reads nupTimeExport.Value from a worker thread without Invoke.
-                    if (syncprocess.start(SyncProcess.Process.Export, (int)nupTimeExport.Value))
+                    if (syncprocess.start(SyncProcess.Process.Export, timeout))
                     {
                         this.SetBtnStartExportKml(false);
                         this.SetBtnStopExportKml(true);
