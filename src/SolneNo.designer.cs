@@ -136,9 +136,9 @@ namespace SolneNo
             this.Controls.Add(this.grpExport);
             this.Name = "SolneNo";
             this.Text = "SolneNo";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.srGPRSExporter_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SolneNo_FormClosing);
             this.Load += new System.EventHandler(this.SolneNo_Load);
-            this.Resize += new System.EventHandler(this.srGPRSExporter_Resize);
+            this.Resize += new System.EventHandler(this.SolneNo_Resize);
             this.grpExport.ResumeLayout(false);
             this.grpExport.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();

@@ -124,7 +124,7 @@ namespace SolneNo
             T.Start();
         }
 
-        private void srGPRSExporter_FormClosing(object sender, FormClosingEventArgs e)
+        private void SolneNo_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Aborts any export thread so the process can exit while a loop is sleeping or
             // uploading.
@@ -133,7 +133,7 @@ namespace SolneNo
 
     
 
-        private void srGPRSExporter_Resize(object sender, EventArgs e)
+        private void SolneNo_Resize(object sender, EventArgs e)
         {
             // Minimizing hides the window to the tray; clicking the tray icon restores it.
             if (this.WindowState == FormWindowState.Minimized)
