@@ -41,11 +41,11 @@ namespace SolneNo
                 lblExportKML.Text = status;
         }
 
-		private delegate void SetExportKmlRunnigDelegate();
-		private void SetExportKmlRunnig()
+		private delegate void SetExportKmlRunningDelegate();
+		private void SetExportKmlRunning()
 		{
 			if (pictureBox1.InvokeRequired)
-				pictureBox1.Invoke(new SetExportKmlRunnigDelegate(SetExportKmlRunnig));
+				pictureBox1.Invoke(new SetExportKmlRunningDelegate(SetExportKmlRunning));
 			else
 				pictureBox1.Image = global::SolneNo.Properties.Resources.ADisputar;
 		}
@@ -112,7 +112,7 @@ namespace SolneNo
                     {
                         this.SetBtnStartExportKml(false);
                         this.SetBtnStopExportKml(true);
-                        this.SetExportKmlRunnig();
+                        this.SetExportKmlRunning();
                     }
                 }
                 catch (Exception exc)
